@@ -108,6 +108,14 @@ namespace UserActionHTMLGenerator.Tests
         }
 
         [Fact]
+        public void JumpToXAppsLeavesItTheOneCurrentTab()
+        {
+            Act("0");
+            Act("2");
+            Assert.Equal("current:XAppLibrary:XApps | :XAppStore:XApp Store", Tabs());
+        }
+
+        [Fact]
         public void RemoveTabDropsItsTabObjectAndPageAndMakesXAppsCurrentWhenItWasCurrent()
         {
             Act("0");

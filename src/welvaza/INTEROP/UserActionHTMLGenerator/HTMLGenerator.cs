@@ -144,7 +144,7 @@ namespace UserActionHTMLGenerator
         {
             string htmlIndexCustom = File.ReadAllText(userAppDataPath);
             htmlIndexCustom = htmlIndexCustom.Replace("<li class=\"current\">", "<li class=\"\">");
-            htmlIndexCustom = htmlIndexCustom.Replace("<li class=\" \"> <a class=\"tab\" id = \"XAppLibrary\" contenteditable=\"false\" href = \"#\">XApps</a> ", "<li class=\"current\"> <a class=\"tab\" id = \"XAppLibrary\" contenteditable=\"false\" href = \"#\">XApps</a> ");
+            htmlIndexCustom = htmlIndexCustom.Replace("<li class=\"\"> <a class=\"tab\" id = \"XAppLibrary\" contenteditable=\"false\" href = \"#\">XApps</a> ", "<li class=\"current\"> <a class=\"tab\" id = \"XAppLibrary\" contenteditable=\"false\" href = \"#\">XApps</a> ");
             File.WriteAllText(userAppDataPath, htmlIndexCustom);
             return 1;
         }
