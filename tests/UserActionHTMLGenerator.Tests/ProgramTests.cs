@@ -178,10 +178,11 @@ namespace UserActionHTMLGenerator.Tests
 
             Act("7");
             Assert.Equal(":XAppLibrary:XApps | :XAppStore:XApp Store | :Tab0:Games | current:Tab1:My XApps", Tabs());
+            string index = Read("indexCustom.html");
             foreach (string n in new[] { "0", "1" })
             {
                 string page = Read(n + ".html");
-                Assert.Contains("<object id=\"Tab" + n + "_html\"", Read("indexCustom.html"));
+                Assert.Contains("<object id=\"Tab" + n + "_html\"", index);
                 Assert.DoesNotContain("Calculator", page);
                 Assert.Contains("var pageId='" + n + "';", page);
                 Assert.Contains("<li id=\"2\" class=\"" + (n == "1" ? "hide" : "show") + "\" name=\"Notepad\">", page);
