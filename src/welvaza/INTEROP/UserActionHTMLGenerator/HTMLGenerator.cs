@@ -200,7 +200,7 @@ namespace UserActionHTMLGenerator
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(userAppDataPath), fname), Output);
             return -1;
         }
-        internal int GenerateHTMLForRenameApp(string outHTMLPath, string userAppDataPath, string renameTabId)
+        internal int GenerateHTMLForRenameTab(string outHTMLPath, string userAppDataPath, string renameTabId)
         {
             string[] Ids = renameTabId.Split(new char[]{'+'});
             if (Ids.Length != 4)

@@ -56,7 +56,7 @@ namespace UserActionHTMLGenerator
                 }
                 else if (args[2] == "6" && args.Count() == 4)
                 {
-                    Html.GenerateHTMLForRenameApp(outHTMLPath, userAppDataPath, args[3]);
+                    Html.GenerateHTMLForRenameTab(outHTMLPath, userAppDataPath, args[3]);
                 }
                 else if (args[2] == "7")
                 {
