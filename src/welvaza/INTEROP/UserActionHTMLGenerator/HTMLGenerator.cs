@@ -60,26 +60,26 @@ namespace UserActionHTMLGenerator
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(userAppDataPath), nextAvailableName.ToString() + ".html"), htmlText);
         }
 
-        private static void UpdateIndexCustomForAddTab(string userAppDataPath, List<string> nextAvailableName,List<string> customName)
+        private static void UpdateIndexCustomForAddTab(string userAppDataPath, List<string> tabIds,List<string> tabNames)
         { 
-            if (nextAvailableName.Count <= 0)
+            if (tabIds.Count <= 0)
                 return;
             string htmlIndexCustom = File.ReadAllText(userAppDataPath).Replace("<li class=\"current\">", "<li class=\"\">");
             int IndexOfDocuments = htmlIndexCustom.IndexOf("<li class=\" \" id=\"documents\"> \n");
             StringBuilder firstPart = new StringBuilder(htmlIndexCustom.Substring(0, IndexOfDocuments));
-            int LengthOfFirstPart = htmlIndexCustom.IndexOf("<!-- contents end here -->");
-            StringBuilder secondPart = new StringBuilder(htmlIndexCustom.Substring(IndexOfDocuments, LengthOfFirstPart - IndexOfDocuments));
-            StringBuilder thirdPart = new StringBuilder(htmlIndexCustom.Substring(LengthOfFirstPart));
+            int IndexOfContentsEnd = htmlIndexCustom.IndexOf("<!-- contents end here -->");
+            StringBuilder secondPart = new StringBuilder(htmlIndexCustom.Substring(IndexOfDocuments, IndexOfContentsEnd - IndexOfDocuments));
+            StringBuilder thirdPart = new StringBuilder(htmlIndexCustom.Substring(IndexOfContentsEnd));
             string isCurrent = "";
-            for (int i = 0; i < nextAvailableName.Count; i++)
+            for (int i = 0; i < tabIds.Count; i++)
             {
-                if(i==nextAvailableName.Count-1)
+                if(i==tabIds.Count-1)
                     isCurrent = "current";
                 // Add a new tab
                
-                firstPart.Append("<li class=\"" + isCurrent + "\"> <a class=\"tab\" id = \"Tab" + nextAvailableName[i] + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + customName[i] + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + nextAvailableName[i] + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + nextAvailableName[i] + "\">x</a>  </li> \n");
+                firstPart.Append("<li class=\"" + isCurrent + "\"> <a class=\"tab\" id = \"Tab" + tabIds[i] + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + tabNames[i] + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + tabIds[i] + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + tabIds[i] + "\">x</a>  </li> \n");
                 // Add a object of a new tab to load html of that tab
-                secondPart.Append("<object id=\"Tab" + nextAvailableName[i] + "_html\" type=\"text/html\" data=\"" + nextAvailableName[i] + ".html\" style=\"display: none;\">  #document </object> \n");
+                secondPart.Append("<object id=\"Tab" + tabIds[i] + "_html\" type=\"text/html\" data=\"" + tabIds[i] + ".html\" style=\"display: none;\">  #document </object> \n");
 
                 
             }
@@ -151,52 +151,52 @@ namespace UserActionHTMLGenerator
 
         internal int GenerateHTMLForRemoveTab(string outHTMLPath, string userAppDataPath, string removeTabId)
         {
-            int indexOfLastChar = Convert.ToInt32(removeTabId.Substring("RemoveTab".Length));
+            int tabNumber = Convert.ToInt32(removeTabId.Substring("RemoveTab".Length));
             // <a href="#" class="remove" id = "RemoveTab1">x</a>  </li>
             String Output = File.ReadAllText(userAppDataPath);
             // Check whether the tab to remove is the current one
-            if (Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (indexOfLastChar).ToString()) == -1)
+            if (Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString()) == -1)
             {
-                int iFirstIndex = Output.IndexOf("<li class=\"\"> <a class=\"tab\" id = \"Tab" + (indexOfLastChar).ToString());
-                int iSecondIndex = Output.IndexOf("<a href=\"#\" class=\"remove\" id = \"RemoveTab" + (indexOfLastChar).ToString() + "\">x</a>  </li> ");
+                int iFirstIndex = Output.IndexOf("<li class=\"\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString());
+                int iSecondIndex = Output.IndexOf("<a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ");
                 string replaceString = Output.Substring(iFirstIndex, iSecondIndex - iFirstIndex + 59);
                 Output = Output.Replace(replaceString, "");
-                Output = Output.Replace("<object id=\"Tab" + (indexOfLastChar).ToString() + "_html\" type=\"text/html\" data=\"" + (indexOfLastChar).ToString() + ".html\" style=\"display: none;\">  #document </object> \n", "");
+                Output = Output.Replace("<object id=\"Tab" + (tabNumber).ToString() + "_html\" type=\"text/html\" data=\"" + (tabNumber).ToString() + ".html\" style=\"display: none;\">  #document </object> \n", "");
             }
             else
             {
-                int iFirstIndex = Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (indexOfLastChar).ToString());
-                int iSecondIndex = Output.IndexOf("<a href=\"#\" class=\"remove\" id = \"RemoveTab" + (indexOfLastChar).ToString() + "\">x</a>  </li> ");
+                int iFirstIndex = Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString());
+                int iSecondIndex = Output.IndexOf("<a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ");
                 string replaceString = Output.Substring(iFirstIndex, iSecondIndex - iFirstIndex + 59);
                 Output = Output.Replace(replaceString, "");
-                Output = Output.Replace("<object id=\"Tab" + (indexOfLastChar).ToString() + "_html\" type=\"text/html\" data=\"" + (indexOfLastChar).ToString() + ".html\" style=\"display: none;\">  #document </object> \n", "");
+                Output = Output.Replace("<object id=\"Tab" + (tabNumber).ToString() + "_html\" type=\"text/html\" data=\"" + (tabNumber).ToString() + ".html\" style=\"display: none;\">  #document </object> \n", "");
                 Output = Output.Replace("<li class=\"\"> <a class=\"tab\" id = \"XAppLibrary\" contenteditable=\"false\" href = \"#\">XApps</a> ", "<li class=\"current\"> <a class=\"tab\" id = \"XAppLibrary\" contenteditable=\"false\" href = \"#\">XApps</a> ");
 
             }
             File.WriteAllText(userAppDataPath, Output);
-            File.Delete(Path.Combine(Path.GetDirectoryName(userAppDataPath), (indexOfLastChar).ToString() + ".html"));
+            File.Delete(Path.Combine(Path.GetDirectoryName(userAppDataPath), (tabNumber).ToString() + ".html"));
             
             return 1;
         }
 
         internal int GenerateHTMLForRemoveApp(string outHTMLPath, string userAppDataPath, string removeAppId)
         {
-            int indOfActualIds = Convert.ToInt32(removeAppId.Substring(0, 1)); // Index of each tab
-            int indOfLastChar = Convert.ToInt32(removeAppId.Substring(12)); // Unique Id of tab
-            string fname = Path.Combine(Path.GetDirectoryName(userAppDataPath), indOfActualIds.ToString() + ".html");
+            int tabNumber = Convert.ToInt32(removeAppId.Substring(0, 1)); // Index of each tab
+            int appId = Convert.ToInt32(removeAppId.Substring(12)); // Unique Id of app
+            string fname = Path.Combine(Path.GetDirectoryName(userAppDataPath), tabNumber.ToString() + ".html");
             string Output = File.ReadAllText(fname);
-            Output = Output.Replace("<li id=\"" + indOfLastChar.ToString() + "\" class=\"show\"", "<li id=\"" + indOfLastChar.ToString() + "\" class=\"hide\"");
+            Output = Output.Replace("<li id=\"" + appId.ToString() + "\" class=\"show\"", "<li id=\"" + appId.ToString() + "\" class=\"hide\"");
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(userAppDataPath), fname), Output);
             return -1;
         }
 
         internal int GenerateHTMLForRestoreApp(string outHTMLPath, string userAppDataPath, string restoreAppId)
         {
-            int indOfActualIds = Convert.ToInt32(restoreAppId.Substring(0, 1));
-            int indOfLastChar = Convert.ToInt32(restoreAppId.Substring(13));
-            string fname = Path.Combine(Path.GetDirectoryName(userAppDataPath), indOfActualIds.ToString() + ".html");
+            int tabNumber = Convert.ToInt32(restoreAppId.Substring(0, 1));
+            int appId = Convert.ToInt32(restoreAppId.Substring(13));
+            string fname = Path.Combine(Path.GetDirectoryName(userAppDataPath), tabNumber.ToString() + ".html");
             string Output = File.ReadAllText(fname);
-            Output = Output.Replace("<li id=\"" + indOfLastChar.ToString() + "\" class=\"hide\"", "<li id=\"" + indOfLastChar.ToString() + "\" class=\"show\"");
+            Output = Output.Replace("<li id=\"" + appId.ToString() + "\" class=\"hide\"", "<li id=\"" + appId.ToString() + "\" class=\"show\"");
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(userAppDataPath), fname), Output);
             return -1;
         }
@@ -205,18 +205,18 @@ namespace UserActionHTMLGenerator
             string[] Ids = renameTabId.Split(new char[]{'+'});
             if (Ids.Length != 4)
                 return -1;
-            int indOfLastChar = Convert.ToInt32(Ids[1].Substring("Tab".Length));
+            int tabNumber = Convert.ToInt32(Ids[1].Substring("Tab".Length));
             string origTabName = Ids[2];
             string newTabName = Ids[3];
             // Check if tab is current
             string Output = File.ReadAllText(userAppDataPath);
 
-            if (Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (indOfLastChar).ToString()) == -1)
+            if (Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString()) == -1)
             {
-                Output = Output.Replace("<li class=\"\"> <a class=\"tab\" id = \"Tab" + (indOfLastChar).ToString() + "\" contenteditable=\"true\" href = \"#\" "+ _myAppTabFunctions +">" + origTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (indOfLastChar).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (indOfLastChar).ToString() + "\">x</a>  </li> ", "<li class=\"\"> <a class=\"tab\" id = \"Tab" + (indOfLastChar).ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + newTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (indOfLastChar).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (indOfLastChar).ToString() + "\">x</a>  </li> ");
+                Output = Output.Replace("<li class=\"\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString() + "\" contenteditable=\"true\" href = \"#\" "+ _myAppTabFunctions +">" + origTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (tabNumber).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ", "<li class=\"\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + newTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (tabNumber).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ");
             }
             else
-                Output = Output.Replace("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (indOfLastChar).ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + origTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (indOfLastChar).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (indOfLastChar).ToString() + "\">x</a>  </li> ", "<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (indOfLastChar).ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + newTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (indOfLastChar).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (indOfLastChar).ToString() + "\">x</a>  </li> ");
+                Output = Output.Replace("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + origTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (tabNumber).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ", "<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + newTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (tabNumber).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ");
             File.WriteAllText(userAppDataPath, Output);
             return -1;
 
@@ -231,18 +231,18 @@ namespace UserActionHTMLGenerator
             foreach (string fname in Filenames)
             {
                 //  Collect the names of all hidden apps so they stay hidden
-                List<string> toReplaceIds = new List<string>();
+                List<string> hiddenAppNames = new List<string>();
                 string tabContent = File.ReadAllText(fname);
-                string appId = System.IO.Path.GetFileNameWithoutExtension(fname);
+                string tabId = System.IO.Path.GetFileNameWithoutExtension(fname);
                 #region Get the apps to replace
 
                 int start = 0;
                 int end = 0;
-                int idIndStart = 0;
+                int nameIndStart = 0;
                 int idIndEnd = 0;
                 string indStart = "<li id=\"";
                 string indEnd = "\" class=\"";
-                string idStart = "\" name=\"";
+                string nameStart = "\" name=\"";
                 
                 while (tabContent.IndexOf(indStart, start) != -1)
                 {
@@ -250,13 +250,13 @@ namespace UserActionHTMLGenerator
                     idIndEnd = tabContent.IndexOf(indEnd, start);
                     int validateIndex = 0;
                     validateIndex = idIndEnd + indEnd.Length;
-                    end = tabContent.IndexOf(idStart, idIndEnd);
+                    end = tabContent.IndexOf(nameStart, idIndEnd);
                     idIndEnd = tabContent.IndexOf("\">\n", end);
-                    idIndStart = end + idStart.Length;
-                    string appName = tabContent.Substring(idIndStart, idIndEnd - idIndStart);
+                    nameIndStart = end + nameStart.Length;
+                    string appName = tabContent.Substring(nameIndStart, idIndEnd - nameIndStart);
                     if (tabContent.Substring(validateIndex, end - validateIndex) == "hide")
                     {
-                        toReplaceIds.Add(appName);
+                        hiddenAppNames.Add(appName);
                     }                        
 
                     start = end;
@@ -266,15 +266,15 @@ namespace UserActionHTMLGenerator
 
                 tabContent = tabContent.Replace(tabContent, htmlText);
                
-                tabContent = tabContent.Replace("RemoveApp_", (appId) + "_RemoveApp_");
-                tabContent = tabContent.Replace("RestoreApp_", (appId) + "_RestoreApp_");
+                tabContent = tabContent.Replace("RemoveApp_", (tabId) + "_RemoveApp_");
+                tabContent = tabContent.Replace("RestoreApp_", (tabId) + "_RestoreApp_");
                 tabContent = tabContent.Replace("<img src=\"", "<img src=\"" + outHTMLPath + "\\");
-                tabContent = tabContent.Replace("pageId=''", "pageId='" + appId + "'");
+                tabContent = tabContent.Replace("pageId=''", "pageId='" + tabId + "'");
                 tabContent = tabContent.Replace("Scripts/", ScriptsPath + "/");
                 tabContent = tabContent.Replace("<link rel=\"stylesheet\" type=\"text/css\" href=\"css/", "<link rel=\"stylesheet\" type=\"text/css\" href=\"" + outHTMLPath + "/css/");
-                foreach(string replaceId in toReplaceIds)
+                foreach(string hiddenAppName in hiddenAppNames)
                 {
-                    tabContent = tabContent.Replace(string.Format("class=\"show\" name=\"{0}\"",replaceId), string.Format("class=\"hide\" name=\"{0}\"",replaceId));
+                    tabContent = tabContent.Replace(string.Format("class=\"show\" name=\"{0}\"",hiddenAppName), string.Format("class=\"hide\" name=\"{0}\"",hiddenAppName));
                 }
                 
                 File.WriteAllText(fname, tabContent);
