@@ -16,14 +16,13 @@ namespace UserActionHTMLGenerator
         {
             string usrAppDataDir = Path.GetDirectoryName(userAppDataPath);
             Regex reg = new Regex(@"^[0-9]$");
-            IEnumerable<string> Filenames = (from file in Directory.GetFiles(usrAppDataDir) where reg.IsMatch(Path.GetFileNameWithoutExtension(file)) orderby (file) ascending select file);
+            IEnumerable<string> Filenames = (from file in Directory.GetFiles(usrAppDataDir) where reg.IsMatch(Path.GetFileNameWithoutExtension(file)) orderby file ascending select file);
             int min = 0;
             int nextAvailableName = 0;
             // Find the first free tab number
             foreach (string fname in Filenames)
             {
-                int tabNumber = -1;
-                tabNumber = Convert.ToInt32(Path.GetFileNameWithoutExtension(fname));
+                int tabNumber = Convert.ToInt32(Path.GetFileNameWithoutExtension(fname));
                 if (min == tabNumber)
                 {
                     min++;
@@ -55,8 +54,8 @@ namespace UserActionHTMLGenerator
             htmlText = htmlText.Replace("<img src=\"", "<img src=\"" + outHTMLPath + "\\");
             htmlText = htmlText.Replace("Scripts/", ScriptsPath + "/");
             htmlText = htmlText.Replace("<link rel=\"stylesheet\" type=\"text/css\" href=\"css/", "<link rel=\"stylesheet\" type=\"text/css\" href=\"" + outHTMLPath + "/css/");
-            htmlText = htmlText.Replace("RemoveApp_", (nextAvailableName.ToString()) + "_RemoveApp_");
-            htmlText = htmlText.Replace("RestoreApp_", (nextAvailableName.ToString()) + "_RestoreApp_");
+            htmlText = htmlText.Replace("RemoveApp_", nextAvailableName.ToString() + "_RemoveApp_");
+            htmlText = htmlText.Replace("RestoreApp_", nextAvailableName.ToString() + "_RestoreApp_");
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(userAppDataPath), nextAvailableName.ToString() + ".html"), htmlText);
         }
 
@@ -83,7 +82,7 @@ namespace UserActionHTMLGenerator
 
                 
             }
-            File.WriteAllText(userAppDataPath, firstPart?.ToString() + secondPart?.ToString() + thirdPart?.ToString());
+            File.WriteAllText(userAppDataPath, firstPart.ToString() + secondPart.ToString() + thirdPart.ToString());
         }
 
 
@@ -155,26 +154,26 @@ namespace UserActionHTMLGenerator
             // <a href="#" class="remove" id = "RemoveTab1">x</a>  </li>
             String Output = File.ReadAllText(userAppDataPath);
             // Check whether the tab to remove is the current one
-            if (Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString()) == -1)
+            if (Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + tabNumber.ToString()) == -1)
             {
-                int iFirstIndex = Output.IndexOf("<li class=\"\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString());
-                int iSecondIndex = Output.IndexOf("<a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ");
+                int iFirstIndex = Output.IndexOf("<li class=\"\"> <a class=\"tab\" id = \"Tab" + tabNumber.ToString());
+                int iSecondIndex = Output.IndexOf("<a href=\"#\" class=\"remove\" id = \"RemoveTab" + tabNumber.ToString() + "\">x</a>  </li> ");
                 string replaceString = Output.Substring(iFirstIndex, iSecondIndex - iFirstIndex + 59);
                 Output = Output.Replace(replaceString, "");
-                Output = Output.Replace("<object id=\"Tab" + (tabNumber).ToString() + "_html\" type=\"text/html\" data=\"" + (tabNumber).ToString() + ".html\" style=\"display: none;\">  #document </object> \n", "");
+                Output = Output.Replace("<object id=\"Tab" + tabNumber.ToString() + "_html\" type=\"text/html\" data=\"" + tabNumber.ToString() + ".html\" style=\"display: none;\">  #document </object> \n", "");
             }
             else
             {
-                int iFirstIndex = Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString());
-                int iSecondIndex = Output.IndexOf("<a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ");
+                int iFirstIndex = Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + tabNumber.ToString());
+                int iSecondIndex = Output.IndexOf("<a href=\"#\" class=\"remove\" id = \"RemoveTab" + tabNumber.ToString() + "\">x</a>  </li> ");
                 string replaceString = Output.Substring(iFirstIndex, iSecondIndex - iFirstIndex + 59);
                 Output = Output.Replace(replaceString, "");
-                Output = Output.Replace("<object id=\"Tab" + (tabNumber).ToString() + "_html\" type=\"text/html\" data=\"" + (tabNumber).ToString() + ".html\" style=\"display: none;\">  #document </object> \n", "");
+                Output = Output.Replace("<object id=\"Tab" + tabNumber.ToString() + "_html\" type=\"text/html\" data=\"" + tabNumber.ToString() + ".html\" style=\"display: none;\">  #document </object> \n", "");
                 Output = Output.Replace("<li class=\"\"> <a class=\"tab\" id = \"XAppLibrary\" contenteditable=\"false\" href = \"#\">XApps</a> ", "<li class=\"current\"> <a class=\"tab\" id = \"XAppLibrary\" contenteditable=\"false\" href = \"#\">XApps</a> ");
 
             }
             File.WriteAllText(userAppDataPath, Output);
-            File.Delete(Path.Combine(Path.GetDirectoryName(userAppDataPath), (tabNumber).ToString() + ".html"));
+            File.Delete(Path.Combine(Path.GetDirectoryName(userAppDataPath), tabNumber.ToString() + ".html"));
             
             return 1;
         }
@@ -211,12 +210,12 @@ namespace UserActionHTMLGenerator
             // Check if tab is current
             string Output = File.ReadAllText(userAppDataPath);
 
-            if (Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString()) == -1)
+            if (Output.IndexOf("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + tabNumber.ToString()) == -1)
             {
-                Output = Output.Replace("<li class=\"\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString() + "\" contenteditable=\"true\" href = \"#\" "+ _myAppTabFunctions +">" + origTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (tabNumber).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ", "<li class=\"\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + newTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (tabNumber).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ");
+                Output = Output.Replace("<li class=\"\"> <a class=\"tab\" id = \"Tab" + tabNumber.ToString() + "\" contenteditable=\"true\" href = \"#\" "+ _myAppTabFunctions +">" + origTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + tabNumber.ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + tabNumber.ToString() + "\">x</a>  </li> ", "<li class=\"\"> <a class=\"tab\" id = \"Tab" + tabNumber.ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + newTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + tabNumber.ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + tabNumber.ToString() + "\">x</a>  </li> ");
             }
             else
-                Output = Output.Replace("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + origTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (tabNumber).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ", "<li class=\"current\"> <a class=\"tab\" id = \"Tab" + (tabNumber).ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + newTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + (tabNumber).ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + (tabNumber).ToString() + "\">x</a>  </li> ");
+                Output = Output.Replace("<li class=\"current\"> <a class=\"tab\" id = \"Tab" + tabNumber.ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + origTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + tabNumber.ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + tabNumber.ToString() + "\">x</a>  </li> ", "<li class=\"current\"> <a class=\"tab\" id = \"Tab" + tabNumber.ToString() + "\" contenteditable=\"true\" href = \"#\" " + _myAppTabFunctions + ">" + newTabName + "</a> <a href=\"#\" class=\"rename\" id = \"RenameTab" + tabNumber.ToString() + "\" onClick=\"OnRenameClick(this)\"></a> <a href=\"#\" class=\"remove\" id = \"RemoveTab" + tabNumber.ToString() + "\">x</a>  </li> ");
             File.WriteAllText(userAppDataPath, Output);
             return -1;
 
@@ -227,13 +226,13 @@ namespace UserActionHTMLGenerator
             string htmlText = File.ReadAllText(Path.Combine(outHTMLPath, "NewTab.html"));
             string usrAppDataDir = Path.GetDirectoryName(userAppDataPath);
             Regex reg = new Regex(@"^[0-9]$");
-            IEnumerable<string> Filenames = (from file in Directory.GetFiles(usrAppDataDir) where reg.IsMatch(Path.GetFileNameWithoutExtension(file)) orderby (file) ascending select file);
+            IEnumerable<string> Filenames = (from file in Directory.GetFiles(usrAppDataDir) where reg.IsMatch(Path.GetFileNameWithoutExtension(file)) orderby file ascending select file);
             foreach (string fname in Filenames)
             {
                 //  Collect the names of all hidden apps so they stay hidden
                 List<string> hiddenAppNames = new List<string>();
                 string tabContent = File.ReadAllText(fname);
-                string tabId = System.IO.Path.GetFileNameWithoutExtension(fname);
+                string tabId = Path.GetFileNameWithoutExtension(fname);
                 #region Get the apps to replace
 
                 int start = 0;
@@ -248,8 +247,7 @@ namespace UserActionHTMLGenerator
                 {
                     start = tabContent.IndexOf(indStart, start) + indStart.Length;
                     idIndEnd = tabContent.IndexOf(indEnd, start);
-                    int validateIndex = 0;
-                    validateIndex = idIndEnd + indEnd.Length;
+                    int validateIndex = idIndEnd + indEnd.Length;
                     end = tabContent.IndexOf(nameStart, idIndEnd);
                     idIndEnd = tabContent.IndexOf("\">\n", end);
                     nameIndStart = end + nameStart.Length;
@@ -266,8 +264,8 @@ namespace UserActionHTMLGenerator
 
                 tabContent = tabContent.Replace(tabContent, htmlText);
                
-                tabContent = tabContent.Replace("RemoveApp_", (tabId) + "_RemoveApp_");
-                tabContent = tabContent.Replace("RestoreApp_", (tabId) + "_RestoreApp_");
+                tabContent = tabContent.Replace("RemoveApp_", tabId + "_RemoveApp_");
+                tabContent = tabContent.Replace("RestoreApp_", tabId + "_RestoreApp_");
                 tabContent = tabContent.Replace("<img src=\"", "<img src=\"" + outHTMLPath + "\\");
                 tabContent = tabContent.Replace("pageId=''", "pageId='" + tabId + "'");
                 tabContent = tabContent.Replace("Scripts/", ScriptsPath + "/");
